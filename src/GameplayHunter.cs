@@ -321,19 +321,20 @@ public class GameplayHunter : MonoBehaviour
         {
             if (!movement.isDead)
             {
+                bool bInZone = false;
                 foreach (Transform childTransform in transform)
                 {
                     if (childTransform.gameObject.name == "Escape")
                     {
                         // Distance from center..
-                        if(Vector3.SqrMagnitude(childTransform.position - movement.transform.position) > Mathf.Pow(childTransform.GetComponent<SphereCollider>().radius, 2f))
+                        if(Vector3.SqrMagnitude(childTransform.position - movement.transform.position) <= Mathf.Pow(childTransform.GetComponent<SphereCollider>().radius, 2f))
                         {
-                            // A living player must be inside every zone named "Escape", not just
-                            // one, for this to stay true.
-                            bAllEscape = false;
+                            // A living player inside any one zone named "Escape" has escaped.
+                            bInZone = true;
                         }
                     }
                 }
+                bAllEscape = bAllEscape && bInZone;
             }
         }
 
