@@ -481,6 +481,7 @@ public class walkerActors : MonoBehaviour {
 				if(walker.dead && walker_dist > 200)
 				{
 					walker.dead				= false;
+					m_walkers[i]			= walker;
 				}
 				
 				if(walker.active)

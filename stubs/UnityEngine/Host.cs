@@ -65,7 +65,6 @@ namespace UnityEngine
 			st_inFrame = true;
 			float delta = seconds * Time.timeScale;
 			Time.time += delta;
-			Time.frameCount++;
 
 			List<MonoBehaviour> running = new List<MonoBehaviour>();
 			foreach (MonoBehaviour b in st_behaviours.ToArray())
@@ -129,7 +128,6 @@ namespace UnityEngine
 			Input.ResetAxes();
 			Time.time = 0f;
 			Time.timeScale = 1f;
-			Time.frameCount = 0;
 			st_fixedTime = 0f;
 			st_pendingLevel = -1;
 			Application.loadedLevel = 0;
@@ -246,7 +244,6 @@ namespace UnityEngine
 		public static float deltaTime;
 		public static float time;
 		public static float timeScale = 1f;
-		public static int frameCount;
 	}
 
 	public static partial class Input
@@ -283,7 +280,6 @@ namespace UnityEngine
 
 	public static partial class Debug
 	{
-		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogException(Exception e) { Console.Error.WriteLine(e); }
 	}
 }

@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 
 	public partial class Object
 	{
@@ -81,8 +80,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Unity copies what it serializes: the stand-in's own fields, and the public or
-		/// [SerializeField] fields of scripts. References inside the copied tree point at the copies.
+		/// Unity copies what it serializes: the stand-in's own fields, and the public fields of
+		/// scripts. References inside the copied tree point at the copies.
 		/// </summary>
 		static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
 		{
@@ -91,7 +90,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (type.Assembly == engine || field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+					if (type.Assembly == engine || field.IsPublic)
 					{
 						field.SetValue(to, CopyValue(field.GetValue(from), map));
 					}
