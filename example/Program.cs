@@ -16,13 +16,7 @@ public static class Program
     {
         CultureInfo.CurrentCulture = Inv;
         RegisterLevels();
-        int level = 0;
-        if (args.Length > 0 && (!int.TryParse(args[0], NumberStyles.Integer, Inv, out level) || level < 0 || level >= Host.Levels.Count))
-        {
-            Console.Error.WriteLine("unknown level '" + args[0] + "'; the levels are 0 to " + (Host.Levels.Count - 1));
-            Environment.Exit(2);
-        }
-        Application.LoadLevel(level);
+        Application.LoadLevel(args.Length > 0 ? int.Parse(args[0], Inv) : 0);
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -73,7 +67,7 @@ public static class Program
             {
                 return "unknown axis '" + name + "' (axes: " + string.Join(" ", Axes) + ")";
             }
-            if (!float.TryParse(words[i].Substring(eq + 1), NumberStyles.Float, Inv, out value) || float.IsNaN(value) || float.IsInfinity(value))
+            if (!float.TryParse(words[i].Substring(eq + 1), NumberStyles.Float, Inv, out value))
             {
                 return "'" + words[i] + "' has no number after =";
             }
