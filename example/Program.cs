@@ -29,16 +29,24 @@ public static class Program
                 Console.Error.WriteLine("skipped '" + line + "': " + error);
                 continue;
             }
-            for (int i = 0; i < frames; i++)
-            {
-                Input.ResetAxes();
-                foreach (KeyValuePair<string, float> axis in held)
-                {
-                    Input.SetAxis(axis.Key, axis.Value);
-                }
-                Host.Frame(1f / 60f);
-            }
+            Hold(held, frames);
             PrintScreen();
+        }
+    }
+
+    /// <summary>
+    /// Holds those axes for that many frames of 1/60 s; every other axis is 0.
+    /// </summary>
+    public static void Hold(Dictionary<string, float> held, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Input.ResetAxes();
+            foreach (KeyValuePair<string, float> axis in held)
+            {
+                Input.SetAxis(axis.Key, axis.Value);
+            }
+            Host.Frame(1f / 60f);
         }
     }
 
@@ -81,8 +89,8 @@ public static class Program
         GameObject cam = GameObject.FindWithTag("MainCamera");
         if (cam != null)
         {
-            Console.WriteLine("t=" + Time.time.ToString("F2", Inv) + " camera=" + Vec(cam.transform.position)
-                + " forward=" + Vec(cam.transform.forward) + " fov=" + cam.camera.fieldOfView.ToString("0.#", Inv));
+            Console.WriteLine("t=" + Time.time.ToString("F2", Inv) + " camera=" + cam.transform.position
+                + " forward=" + cam.transform.forward + " fov=" + cam.camera.fieldOfView.ToString("0.#", Inv));
         }
         foreach (GameObject go in Host.Objects)
         {
@@ -99,11 +107,6 @@ public static class Program
             Transform parent = go.transform.parent;
             Console.WriteLine("  " + (parent != null ? parent.name + "/" : "") + go.name + ": " + text.text);
         }
-    }
-
-    static string Vec(Vector3 v)
-    {
-        return "(" + v.x.ToString("0.00", Inv) + ", " + v.y.ToString("0.00", Inv) + ", " + v.z.ToString("0.00", Inv) + ")";
     }
 
     public static void RegisterLevels()

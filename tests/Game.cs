@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -25,16 +26,13 @@ static class Game
 	/// <summary>Holds the axes ("Aim=1") for that many frames of 1/60 s; other axes are 0.</summary>
 	public static void Run(int frames, params string[] axes)
 	{
-		for (int i = 0; i < frames; i++)
+		Dictionary<string, float> held = new Dictionary<string, float>();
+		foreach (string axis in axes)
 		{
-			Input.ResetAxes();
-			foreach (string axis in axes)
-			{
-				string[] pair = axis.Split('=');
-				Input.SetAxis(pair[0], float.Parse(pair[1], System.Globalization.CultureInfo.InvariantCulture));
-			}
-			Host.Frame(1f / 60f);
+			string[] pair = axis.Split('=');
+			held[pair[0]] = float.Parse(pair[1], System.Globalization.CultureInfo.InvariantCulture);
 		}
+		Program.Hold(held, frames);
 	}
 
 	public static GameObject Find(string name) { return Host.Objects.First(o => o.name == name); }

@@ -66,7 +66,6 @@ namespace UnityEngine
 			float delta = seconds * Time.timeScale;
 			Time.time += delta;
 
-			List<MonoBehaviour> running = new List<MonoBehaviour>();
 			foreach (MonoBehaviour b in st_behaviours.ToArray())
 			{
 				if (Runs(b) && !b.m_started)
@@ -75,13 +74,7 @@ namespace UnityEngine
 					Call(b, 0);
 				}
 			}
-			foreach (MonoBehaviour b in st_behaviours.ToArray())
-			{
-				if (b.m_started)
-				{
-					running.Add(b);
-				}
-			}
+			List<MonoBehaviour> running = st_behaviours.FindAll(b => b.m_started);
 
 			for (st_fixedTime += delta; st_fixedTime >= FixedStep - 1e-6f; st_fixedTime -= FixedStep)
 			{
