@@ -87,15 +87,25 @@ public static class Program
     static void PrintScreen()
     {
         GameObject cam = GameObject.FindWithTag("MainCamera");
-        if (cam != null)
+        if (cam == null)
         {
-            Console.WriteLine("t=" + Time.time.ToString("F2", Inv) + " camera=" + cam.transform.position
-                + " forward=" + cam.transform.forward + " fov=" + cam.camera.fieldOfView.ToString("0.#", Inv));
+            return;
         }
+        Camera view = cam.camera;
+        Console.WriteLine("t=" + Time.time.ToString("F2", Inv) + " camera=" + cam.transform.position
+            + " forward=" + cam.transform.forward + " fov=" + view.fieldOfView.ToString("0.#", Inv));
+        float tanHalf = Mathf.Tan(view.fieldOfView * 0.5f * Mathf.Deg2Rad);
         foreach (GameObject go in Host.Objects)
         {
             TextMesh text = go.GetComponent<TextMesh>();
             if (text == null || !go.activeInHierarchy || string.IsNullOrEmpty(text.text) || text.color.a <= 0f)
+            {
+                continue;
+            }
+            // Only where the camera draws it: past the near clip plane and inside the field of view.
+            Vector3 seen = cam.transform.InverseTransformPoint(go.transform.position);
+            if (seen.z < view.nearClipPlane || Mathf.Abs(seen.y) > seen.z * tanHalf
+                || Mathf.Abs(seen.x) > seen.z * tanHalf * Screen.width / Screen.height)
             {
                 continue;
             }

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public Color backgroundColor;
+		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 	}
 
