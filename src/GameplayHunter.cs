@@ -51,12 +51,13 @@ public class GameplayHunter : MonoBehaviour
             o_state = State_Start;
             return;
         }
-        // Only advances on a valid pick, so it never ends if fewer than m_commanderCount enemies
-        // can be commanders; a pick already made can be chosen again and counted twice.
-        for (int current = 0; current < m_commanderCount; )
+        // Only advances on a valid pick not made before, and stops at the number of enemies that
+        // can be commanders when there are fewer than m_commanderCount.
+        int eligibleCount = enemyList.FindAll(enemy => enemy.m_canBeCommander && !enemy.m_borderPatrol).Count;
+        for (int current = 0; current < Mathf.Min(m_commanderCount, eligibleCount); )
         {
             int randomIndex = Random.Range(0, enemyList.Count);
-            if(enemyList[randomIndex].m_canBeCommander && !enemyList[randomIndex].m_borderPatrol)
+            if(enemyList[randomIndex].m_canBeCommander && !enemyList[randomIndex].m_borderPatrol && !m_commanders.Contains(enemyList[randomIndex]))
             {
                 enemyList[randomIndex].SetAsCommander();
                 m_commanders.Add(enemyList[randomIndex]);
@@ -173,6 +174,11 @@ public class GameplayHunter : MonoBehaviour
             m_cameraCanvas.GetComponent<PlayerSniper_2D>().AddToLayout(popImage.transform);
 
             // Wait until we've killed them all
+            o_state = State_Kill;
+        }
+        else if (m_commanders.TrueForAll(commander => commander == null))
+        {
+            // Every commander was killed before it was seen
             o_state = State_Kill;
         }
         else if (PlayersDead())

@@ -9,6 +9,7 @@ public class KillOnSoundEnd : MonoBehaviour {
 			// Without an AudioSource there is nothing to wait on, so only this component goes and
 			// the object stays.
 			Destroy(this);
+			enabled = false;
 		}
 	}
 	

@@ -32,7 +32,7 @@ public class PlayerSimple_Camera : MonoBehaviour
         // Horizontal input turns the body; vertical input pitches only the camera, so movement
         // stays level.
         m_person_angle.y += Input.GetAxis("TurnX");
-        m_camera_angle.x -= Input.GetAxis("TurnY");
+        m_camera_angle.x = Mathf.Clamp(m_camera_angle.x - Input.GetAxis("TurnY"), -90f, 90f);
 
         // Do the transformations in order..
         transform.rotation = Quaternion.Euler( m_person_angle );

@@ -32,7 +32,8 @@ public class PlayerSimple_Movement : MonoBehaviour
             moveVector = Vector3.zero;
         }
         // Velocity is scaled by the fixed step: at 0.02 seconds that gives 12 units per second.
-        rigidbody.velocity = (transform.rotation * moveVector) * Time.deltaTime * 600f;
+        // The vertical velocity is kept, so gravity still pulls the body down.
+        rigidbody.velocity = (transform.rotation * moveVector) * Time.deltaTime * 600f + Vector3.up * rigidbody.velocity.y;
 
         // We are done..
         nextState = Movestate_Walk;

@@ -12,7 +12,7 @@ public class PlayerSniper_Camera : MonoBehaviour {
 		Screen.lockCursor = true;
 		
 		m_person_angle.y += Input.GetAxis ("TurnX");
-		m_camera_angle.x -= Input.GetAxis ("TurnY");
+		m_camera_angle.x = Mathf.Clamp (m_camera_angle.x - Input.GetAxis ("TurnY"), -90f, 90f);
 		
 		transform.rotation = Quaternion.Euler (m_person_angle);
 		// Pitch is applied on top of the body yaw, so the body turns only horizontally while the

@@ -134,7 +134,7 @@ public class PlayerSniper_Movement : PlayerSniper_Camera
         // Mouse input, plus joystick input per frame as the rifle's bolt reads it, both slowed
         // by the turn speed.
         m_person_angle.y += (Input.GetAxis("TurnX") + Input.GetAxis("TurnX_JS") * Time.deltaTime * 100f) * m_turnSpeed;
-        m_camera_angle.x -= (Input.GetAxis("TurnY") + Input.GetAxis("TurnY_JS") * Time.deltaTime * 100f) * m_turnSpeed;
+        m_camera_angle.x = Mathf.Clamp(m_camera_angle.x - (Input.GetAxis("TurnY") + Input.GetAxis("TurnY_JS") * Time.deltaTime * 100f) * m_turnSpeed, -90f, 90f);
 
         // The turn lock keeps pitch and yaw together within 10 degrees of where it went on.
         if (m_turnPersist)

@@ -297,9 +297,10 @@ public class PlayerSniper_Rifle : MonoBehaviour {
 					// if ready to aim
 					if( Input.GetAxis("Aim") > 0.5f ){
 						// if we are already aiming before, or idly pointing
-						if( m_holdstate == HoldState.AIM && m_offset_lerp > 0.5f || m_holdstate == HoldState.SCOPE ){
+						if( m_holdstate == HoldState.AIM && m_holdstate_previous == HoldState.AIM && m_offset_lerp > 0.5f || m_holdstate == HoldState.SCOPE ){
 							// Scoping needs AIM at least halfway blended, or an existing SCOPE, so
-							// the rifle cannot jump straight from relaxed to scoped.
+							// the rifle cannot jump straight from relaxed to scoped. The blend
+							// belongs to AIM only once LateUpdate has started it.
 							m_busyTimer = 0.0f;
 							m_holdstate = HoldState.SCOPE;
 						}
@@ -326,7 +327,7 @@ public class PlayerSniper_Rifle : MonoBehaviour {
 					
 					
 					// if we are pointing, do allow firing
-					if( m_holdstate == HoldState.AIM && m_offset_lerp > 0.5f || m_holdstate == HoldState.SCOPE ){
+					if( m_holdstate == HoldState.AIM && m_holdstate_previous == HoldState.AIM && m_offset_lerp > 0.5f || m_holdstate == HoldState.SCOPE ){
 						// we are pointing, allow shooting
 						if( Input.GetAxis("Fire") > 0.5f ){
 							// Audio FX

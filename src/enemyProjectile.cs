@@ -68,8 +68,10 @@ public class enemyProjectile : MonoBehaviour
 			}
 
 			// Free up any trails
-			foreach(Transform leaveBehind in transform)
+			// Backward by index, so detaching a trail does not skip the child after it
+			for(int child = transform.childCount - 1; child >= 0; --child)
 			{
+				Transform leaveBehind = transform.GetChild(child);
 				if(leaveBehind.particleSystem)
 				{
 					leaveBehind.particleSystem.enableEmission = false;

@@ -21,9 +21,9 @@ public class hintFaderBehavior : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// m_fadeOut keeps this hint running after another one clears st_visible, so a fade already
+		// m_fadeIn keeps this hint running after another one clears st_visible, so a fade already
 		// under way can finish.
-		if( st_visible || m_fadeOut ){
+		if( st_visible || m_fadeIn ){
 			if( !m_fadeIn ){
 				// show self.
 				Vector3 t_vector = m_player.position-transform.position;

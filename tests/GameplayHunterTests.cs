@@ -37,6 +37,24 @@ public class GameplayHunterTests
 	}
 
 	[Fact]
+	public void CommanderPickedOnceAndKilledUnseen()
+	{
+		// Only Alien A can be one
+		Game.Load(0);
+		Game.Get<GameplayHunter>("Gameplay").m_commanderCount = 2;
+		Game.Run(60);
+		Assert.True(Has("TIME TO KILL"));
+		Assert.Equal(2, Game.Texts().Count(t => t == "TARGET"));
+		// Shot from behind before it was ever seen
+		Game.Load(0);
+		Game.Run(1, "TurnX=180");
+		Game.Get<AlienCore>("Alien A").Shot = true;
+		Game.Run(10);
+		Assert.True(Has("ESCAPE"));
+		Assert.False(Has("TIME TO KILL"));
+	}
+
+	[Fact]
 	public void DeathFailsAndReloadsAfterFourSeconds()
 	{
 		Game.Load(0);

@@ -26,5 +26,13 @@ public class PlayerSimpleTests
 		Assert.Equal(Vector3.zero, body.position);
 		Game.Run(60, "MoveX=1", "MoveY=1");
 		Assert.InRange(Vector3.Distance(Quaternion.Euler(0f, 30f, 0f) * new Vector3(1f, 0f, -1f).normalized * 12f, body.position), 0f, 0.001f);
+		// Walking keeps a fall going; pitch stops at straight up
+		body.rigidbody.velocity = Vector3.down * 5f;
+		Game.Run(1, "MoveY=1", "TurnY=200");
+		Assert.Equal(-5f, body.rigidbody.velocity.y);
+		foreach (Transform t in new[] { body, rig.transform })
+		{
+			Assert.Equal(1f, t.Find("Camera").forward.y, 3);
+		}
 	}
 }

@@ -25,6 +25,9 @@ public class PlayerSniper_MovementTests
 		Assert.Equal(10f, player.eulerAngles.y, 3);
 		Assert.Equal(Mathf.Sin(10f * Mathf.Deg2Rad), camera.forward.y, 3);
 		Assert.Equal(player.position + new Vector3(0f, 4.4f, 0f), camera.position);
+		// Pitch stops at straight up
+		Game.Run(6, "TurnY=40");
+		Assert.Equal(1f, camera.forward.y, 3);
 		Game.Run(60, "Aim=1");
 		Assert.Equal(10f, camera.camera.fieldOfView, 3);
 

@@ -15,6 +15,11 @@ public class PlayerSniper_RifleTests
 	public void ScopesShootsAndWorksTheBolt()
 	{
 		PlayerSniper_Rifle rifle = Load();
+		// From rest, Aim and Fire only start raising it that frame
+		Game.Run(40);
+		Game.Run(1, "Aim=1", "Fire=1");
+		Assert.Equal(PlayerSniper_Rifle.HoldState.AIM, rifle.GetHoldState());
+		Assert.False(Game.Get<AlienCore>("Alien A").Shot);
 		Game.Run(60, "Aim=1");
 		Assert.Equal(PlayerSniper_Rifle.HoldState.SCOPE, rifle.GetHoldState());
 		Assert.Equal(10f, Game.Get<Camera>("Camera").fieldOfView);
