@@ -51,16 +51,16 @@ public class GameplayHunter : MonoBehaviour
             o_state = State_Start;
             return;
         }
-        // Only advances on a valid pick not made before, and stops at the number of enemies that
-        // can be commanders when there are fewer than m_commanderCount.
-        int eligibleCount = enemyList.FindAll(enemy => enemy.m_canBeCommander && !enemy.m_borderPatrol).Count;
-        for (int current = 0; current < Mathf.Min(m_commanderCount, eligibleCount); )
+        // Only advances on a pick not made before, and stops at the number of enemies that can be
+        // commanders when there are fewer than m_commanderCount.
+        List<AlienEnemy> candidates = enemyList.FindAll(enemy => enemy.m_canBeCommander && !enemy.m_borderPatrol);
+        for (int current = 0; current < Mathf.Min(m_commanderCount, candidates.Count); )
         {
-            int randomIndex = Random.Range(0, enemyList.Count);
-            if(enemyList[randomIndex].m_canBeCommander && !enemyList[randomIndex].m_borderPatrol && !m_commanders.Contains(enemyList[randomIndex]))
+            int randomIndex = Random.Range(0, candidates.Count);
+            if(!m_commanders.Contains(candidates[randomIndex]))
             {
-                enemyList[randomIndex].SetAsCommander();
-                m_commanders.Add(enemyList[randomIndex]);
+                candidates[randomIndex].SetAsCommander();
+                m_commanders.Add(candidates[randomIndex]);
                 // Keeps this list index-aligned with m_commanders; slot i holds the indicator for
                 // commander i.
                 m_commanderNotifications.Add(null);
