@@ -81,50 +81,48 @@ public class PlayerSniper_2D : MonoBehaviour
 
 	public int AddTextIndicator(Vector3 n_target, string n_text)
 	{
-		indicatorText_t tmp = new indicatorText_t();
-		tmp.cen = ((GameObject)Instantiate(m_hudTextNotifyPrefab, transform.position, transform.rotation)).GetComponent<TextMesh>();
-		tmp.cen.transform.parent = transform;
-		tmp.cen.text = n_text;
+		indicatorText_t indicator = new indicatorText_t();
+		indicator.cen = ((GameObject)Instantiate(m_hudTextNotifyPrefab, transform.position, transform.rotation)).GetComponent<TextMesh>();
+		indicator.cen.transform.parent = transform;
+		indicator.cen.text = n_text;
 		
-		tmp.pnt = ((GameObject)Instantiate(m_hudPointNotifyPrefab, transform.position, transform.rotation)).transform;
-		tmp.pnt.transform.parent = transform;
+		indicator.pnt = ((GameObject)Instantiate(m_hudPointNotifyPrefab, transform.position, transform.rotation)).transform;
+		indicator.pnt.transform.parent = transform;
 		
-		tmp.target = n_target;
+		indicator.target = n_target;
 		
-		m_textIndicators.Add(tmp);
+		m_textIndicators.Add(indicator);
 
 		return m_textIndicators.Count;
 	}
 
 	private void UpdateIndicator()
 	{
-		Vector3 tmp;
-		Vector3 calc;
-		Vector3 calcproj;
+		Vector3 toTarget;
+		Vector3 projected;
 		bool isOut;
 
 		for (int i = 0; i < m_textIndicators.Count; i ++)
 		{
-			indicatorText_t tmp2 = m_textIndicators[i];
-			tmp = tmp2.target;
-			calc = tmp - m_camera.position;
-			calcproj = Quaternion.Inverse(m_camera.rotation) * calc;
+			indicatorText_t textIndicator = m_textIndicators[i];
+			toTarget = textIndicator.target - m_camera.position;
+			projected = Quaternion.Inverse(m_camera.rotation) * toTarget;
 			// Perspective divide: x and y become tangents of the view angle. When z is zero this
 			// divides by zero, and when z is negative the signs flip.
-			calcproj.x = calcproj.x / calcproj.z;
-			calcproj.y = calcproj.y / calcproj.z;
+			projected.x = projected.x / projected.z;
+			projected.y = projected.y / projected.z;
 			isOut = false;
 
-			Vector3 xytemp = calcproj;
-			xytemp.z = 0.0f;
+			Vector3 screenPoint = projected;
+			screenPoint.z = 0.0f;
 			// Targets inside a radius of 0.6 are drawn in place. Anything farther out, or behind
 			// the camera, is pinned to the 0.6 ring as an edge pointer.
-			if (calcproj.z > 0)
+			if (projected.z > 0)
 			{
-				if (xytemp.magnitude > 0.6f)
+				if (screenPoint.magnitude > 0.6f)
 				{
 					isOut = true;
-					xytemp = 0.6f * xytemp.normalized;
+					screenPoint = 0.6f * screenPoint.normalized;
 				}
 			}
 			else
@@ -133,31 +131,27 @@ public class PlayerSniper_2D : MonoBehaviour
 				// Behind the camera the divide by a negative z mirrors the direction, so it is
 				// negated back. A target straight behind gives a zero vector, which normalized
 				// stays zero.
-				xytemp = 0.6f * - xytemp.normalized;
+				screenPoint = 0.6f * - screenPoint.normalized;
 			}
-			calcproj = xytemp;
-			calcproj.z = 0.0f;
-			calcproj += m_hudWobble;
+			projected = screenPoint;
+			projected.z = 0.0f;
+			projected += m_hudWobble;
 
 			// Struct copies are fine here because only the referenced Transforms are changed and
 			// nothing is written back to the list.
 			if (isOut)
 			{
-				indicatorText_t tmp3 = m_textIndicators[i];
-				tmp3.cen.transform.localPosition = calcproj;
-				indicatorText_t tmp4 = m_textIndicators[i];
-				tmp4.pnt.transform.localPosition = calcproj + new Vector3(0f, 0f, 0.02f);
-				indicatorText_t tmp5 = m_textIndicators[i];
+				textIndicator.cen.transform.localPosition = projected;
+				textIndicator.pnt.transform.localPosition = projected + new Vector3(0f, 0f, 0.02f);
 				// Turns the pointer so it faces along the screen direction of the target. For
 				// example, a target straight right gives atan2 of 0, so the z roll is 90 degrees.
-				tmp5.pnt.transform.localRotation = Quaternion.Euler(0f, 180f, 90f - Mathf.Rad2Deg * Mathf.Atan2(calcproj.y, calcproj.x));
+				textIndicator.pnt.transform.localRotation = Quaternion.Euler(0f, 180f, 90f - Mathf.Rad2Deg * Mathf.Atan2(projected.y, projected.x));
 			}
 			else
 			{
-				indicatorText_t tmp6 = m_textIndicators[i];
 				// Placing an element at local z of -1 hides it by moving it behind the HUD plane.
 				// The same convention is used wherever -Vector3.forward appears.
-				tmp6.cen.transform.localPosition = - Vector3.forward;
+				textIndicator.cen.transform.localPosition = - Vector3.forward;
 				m_textIndicators[i].pnt.transform.localPosition = - Vector3.forward;
 			}
 		}
@@ -173,22 +167,22 @@ public class PlayerSniper_2D : MonoBehaviour
 		{
 			for (int i = 0; i < AlienEnemy.EnemyList.Count; i ++)
 			{
-				indicatorTypes_t ar = new indicatorTypes_t();
-				ar.top = ((GameObject)Instantiate(m_hudCircleNotifyPrefab, transform.position, transform.rotation)).GetComponent<hudCircleIndicator>();
-				ar.top.transform.parent = transform;
+				indicatorTypes_t indicator = new indicatorTypes_t();
+				indicator.top = ((GameObject)Instantiate(m_hudCircleNotifyPrefab, transform.position, transform.rotation)).GetComponent<hudCircleIndicator>();
+				indicator.top.transform.parent = transform;
 				
-				ar.bot = ((GameObject)Instantiate(m_hudCircleNotifyPrefab, transform.position, transform.rotation)).GetComponent<hudCircleIndicator>();
-				ar.bot.transform.parent = transform;
+				indicator.bot = ((GameObject)Instantiate(m_hudCircleNotifyPrefab, transform.position, transform.rotation)).GetComponent<hudCircleIndicator>();
+				indicator.bot.transform.parent = transform;
 				
-				ar.cen = ((GameObject)Instantiate(m_hudTextNotifyPrefab, transform.position, transform.rotation)).GetComponent<TextMesh>();
-				ar.cen.transform.parent = transform;
+				indicator.cen = ((GameObject)Instantiate(m_hudTextNotifyPrefab, transform.position, transform.rotation)).GetComponent<TextMesh>();
+				indicator.cen.transform.parent = transform;
 				
-				ar.pnt = ((GameObject)Instantiate(m_hudPointNotifyPrefab, transform.position, transform.rotation)).transform;
-				ar.pnt.transform.parent = transform;
+				indicator.pnt = ((GameObject)Instantiate(m_hudPointNotifyPrefab, transform.position, transform.rotation)).transform;
+				indicator.pnt.transform.parent = transform;
 
-				ar.time = -1.0f;
+				indicator.time = -1.0f;
 
-				m_indicators.Add(ar);
+				m_indicators.Add(indicator);
 			}
 		}
 
@@ -205,27 +199,26 @@ public class PlayerSniper_2D : MonoBehaviour
 			}
 			else
 			{
-				AlienEnemy en = AlienEnemy.EnemyList[i_indicator];
-				tmp = en.LookAt.origin;
-				calc = tmp - m_camera.position;
+				AlienEnemy enemy = AlienEnemy.EnemyList[i_indicator];
+				toTarget = enemy.LookAt.origin - m_camera.position;
 
-				indicatorTypes_t tmp2 = m_indicators[i_indicator];
+				indicatorTypes_t indicator = m_indicators[i_indicator];
 
 				// Layer mask 256 is bit 8 only. When nothing on that layer blocks the line of
 				// sight, the indicator stays visible for 3 seconds after sight is lost.
-				if (!Physics.Raycast(m_camera.position, calc.normalized, calc.magnitude, 256))
+				if (!Physics.Raycast(m_camera.position, toTarget.normalized, toTarget.magnitude, 256))
 				{
-					tmp2.time = 3.0f;
+					indicator.time = 3.0f;
 				}
 				else
 				{
-					tmp2.time -= Time.deltaTime;
+					indicator.time -= Time.deltaTime;
 				}
 				// The struct is a value copy, so the modified time has to be written back into the
 				// list.
-				m_indicators[i_indicator] = tmp2;
+				m_indicators[i_indicator] = indicator;
 
-				if (tmp2.time <= 0.0f)
+				if (indicator.time <= 0.0f)
 				{
 					m_indicators[i_indicator].top.transform.localPosition = - Vector3.forward;
 					m_indicators[i_indicator].bot.transform.localPosition = - Vector3.forward;
@@ -234,45 +227,45 @@ public class PlayerSniper_2D : MonoBehaviour
 				}
 				else
 				{
-					calcproj = Quaternion.Inverse(m_camera.rotation) * calc;
-					calcproj.x = calcproj.x / calcproj.z;
-					calcproj.y = calcproj.y / calcproj.z;
+					projected = Quaternion.Inverse(m_camera.rotation) * toTarget;
+					projected.x = projected.x / projected.z;
+					projected.y = projected.y / projected.z;
 					isOut = false;
 
-					Vector3 xytemp = calcproj;
-					xytemp.z = 0.0f;
-					if (calcproj.z > 0f)
+					Vector3 screenPoint = projected;
+					screenPoint.z = 0.0f;
+					if (projected.z > 0f)
 					{
-						if (xytemp.magnitude > 0.6f)
+						if (screenPoint.magnitude > 0.6f)
 						{
 							isOut = true;
-							xytemp = 0.6f * xytemp.normalized;
+							screenPoint = 0.6f * screenPoint.normalized;
 						}
 					}
 					else
 					{
 						isOut = true;
-						xytemp = 0.6f * - xytemp.normalized;
+						screenPoint = 0.6f * - screenPoint.normalized;
 					}
 
-					calcproj = xytemp;
-					calcproj.z = 0.0f;
-					calcproj += m_hudWobble;
+					projected = screenPoint;
+					projected.z = 0.0f;
+					projected += m_hudWobble;
 					
 					m_indicators[i_indicator].top.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
-					m_indicators[i_indicator].top.transform.localPosition = calcproj;
+					m_indicators[i_indicator].top.transform.localPosition = projected;
 					
 					m_indicators[i_indicator].bot.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
-					m_indicators[i_indicator].bot.transform.localPosition = calcproj;
+					m_indicators[i_indicator].bot.transform.localPosition = projected;
 					
-					m_indicators[i_indicator].cen.transform.localPosition = calcproj;
+					m_indicators[i_indicator].cen.transform.localPosition = projected;
 					
 					m_indicators[i_indicator].bot.GetComponent<LineRenderer>().SetColors(Color.red, Color.red);
 					
 					if (isOut)
 					{
-						m_indicators[i_indicator].pnt.transform.localPosition = calcproj + new Vector3(0f, 0f, 0.02f);
-						m_indicators[i_indicator].pnt.transform.localRotation = Quaternion.Euler(0f, 180f, 90f - Mathf.Rad2Deg * Mathf.Atan2(calcproj.y, calcproj.x));
+						m_indicators[i_indicator].pnt.transform.localPosition = projected + new Vector3(0f, 0f, 0.02f);
+						m_indicators[i_indicator].pnt.transform.localRotation = Quaternion.Euler(0f, 180f, 90f - Mathf.Rad2Deg * Mathf.Atan2(projected.y, projected.x));
 					}
 					else
 					{
@@ -283,15 +276,15 @@ public class PlayerSniper_2D : MonoBehaviour
 					// Suspicion from 0 to 1 fills the top half-ring and suspicion from 1 to 2
 					// fills the bottom one. Each is clamped to half a circle, so for example 1.5
 					// fills the top fully and the bottom to 0.25.
-					m_indicators[i_indicator].top.m_fillPercentage = Mathf.Clamp(en.ThinkSuspicion, 0.0f, 1.0f) * 0.5f;
+					m_indicators[i_indicator].top.m_fillPercentage = Mathf.Clamp(enemy.ThinkSuspicion, 0.0f, 1.0f) * 0.5f;
 					m_indicators[i_indicator].top.m_startOffset = - 0.25f;
 					
 					
-					m_indicators[i_indicator].bot.m_fillPercentage = Mathf.Clamp(en.ThinkSuspicion - 1, 0.0f, 1.0f) * 0.5f;
+					m_indicators[i_indicator].bot.m_fillPercentage = Mathf.Clamp(enemy.ThinkSuspicion - 1, 0.0f, 1.0f) * 0.5f;
 					m_indicators[i_indicator].bot.m_startOffset = 0.25f;
 
 					// "?" is shown below full suspicion and "!" from 1 upward.
-					if (en.ThinkSuspicion < 1.0f)
+					if (enemy.ThinkSuspicion < 1.0f)
 					{
 						m_indicators[i_indicator].cen.text = "?";
 					}
@@ -311,77 +304,77 @@ public class PlayerSniper_2D : MonoBehaviour
 		UpdateUI_Layout();
 		UpdateIndicator();
 
-		TextMesh tmp1 = transform.Find("textShadow").GetComponent<TextMesh>();
+		TextMesh label = transform.Find("textShadow").GetComponent<TextMesh>();
 		if (m_stealth.LightWeight > 0.75f)
 		{
-			tmp1.text = "IN LIGHT";
+			label.text = "IN LIGHT";
 		}
 		else if (m_stealth.LightWeight > 0.25f)
 		{
-			tmp1.text = "PARTIAL LIGHT";
+			label.text = "PARTIAL LIGHT";
 		}
 		else if (m_stealth.LightWeight > -0.25f)
 		{
-			tmp1.text = "PARTIAL SHADOW";
+			label.text = "PARTIAL SHADOW";
 		}
 		else
 		{
-			tmp1.text = "IN SHADOW";
+			label.text = "IN SHADOW";
 		}
 
-		tmp1 = transform.Find("textCrowd").GetComponent<TextMesh>();
+		label = transform.Find("textCrowd").GetComponent<TextMesh>();
 		if (m_stealth.CrowdWeight > 0.45f)
 		{
-			tmp1.text = "ALONE";
+			label.text = "ALONE";
 		}
 		else if (m_stealth.CrowdWeight > -0.3f)
 		{
-			tmp1.text = "NOT-SO-ALONE";
+			label.text = "NOT-SO-ALONE";
 		}
 		else if (m_stealth.CrowdWeight > -0.75f)
 		{
-			tmp1.text = "ORDINARY";
+			label.text = "ORDINARY";
 		}
 		else
 		{
-			tmp1.text = "SHEEPLE";
+			label.text = "SHEEPLE";
 		}
 
-		tmp1 = transform.Find("textNotice").GetComponent<TextMesh>();
+		label = transform.Find("textNotice").GetComponent<TextMesh>();
 		if (m_stealth.NoticeValue > 0.5f)
 		{
-			tmp1.text = "PRACTICALLY NAKED";
+			label.text = "PRACTICALLY NAKED";
 		}
 		else if (m_stealth.NoticeValue > 0.0f)
 		{
-			tmp1.text = "NOTICABLE";
+			label.text = "NOTICABLE";
 		}
 		else if (m_stealth.NoticeValue > - 0.5f)
 		{
-			tmp1.text = "INCOGNITO";
+			label.text = "INCOGNITO";
 		}
 		else
 		{
-			tmp1.text = "INVISIBLE";
+			label.text = "INVISIBLE";
 		}
 
-		Renderer tmp2 = transform.Find("deadColorEffect").GetComponent<Renderer>();
-		Color tmp3 = tmp2.material.color;
+		Renderer deadEffect = transform.Find("deadColorEffect").GetComponent<Renderer>();
+		Color deadColor = deadEffect.material.color;
 		// Opacity rises as health falls. At 100 health it is 0, at 25 it is 0.75, and below zero
 		// it goes above 1.
-		tmp3.a = 1 - m_playerInfo.Health / 100.0f;
-		tmp2.material.color = tmp3;
+		deadColor.a = 1 - m_playerInfo.Health / 100.0f;
+		deadEffect.material.color = deadColor;
 
-		tmp1 = transform.Find("textDead").GetComponent<TextMesh>();
+		label = transform.Find("textDead").GetComponent<TextMesh>();
 		if (! m_playerInfo.isDead)
 		{
 			if (m_playerInfo.Health < 50f)
 			{
-				tmp1.text = "ALSO HURT";
+				label.text = "ALSO HURT";
 			}
 			else
 			{
-				tmp1.text = string.Empty;
+				label.text = string.Empty;
 			}
 
 		}
@@ -389,15 +382,15 @@ public class PlayerSniper_2D : MonoBehaviour
 		{
 			if (m_playerInfo.Health > -40f)
 			{
-				tmp1.text = "ALSO DEAD";
+				label.text = "ALSO DEAD";
 			}
 			else if (m_playerInfo.Health > -70f)
 			{
-				tmp1.text = "DEFINITELY DEAD";
+				label.text = "DEFINITELY DEAD";
 			}
 			else
 			{
-				tmp1.text = "REALLY QUITE LITERALLY DEAD";
+				label.text = "REALLY QUITE LITERALLY DEAD";
 			}
 		}
 	}
@@ -458,10 +451,10 @@ public class PlayerSniper_2D : MonoBehaviour
 		float fovscale = Mathf.Tan(m_camera.camera.fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Tan(m_startFoV * 0.5f * Mathf.Deg2Rad);
 		float screenw = Screen.width / 1280f;
 		float screenh = Screen.height / 720f;
-		float screenx = Mathf.Min(screenw, screenh);
+		float screenScale = Mathf.Min(screenw, screenh);
 		// Aspect ratio relative to 16:9. Horizontal spread is capped at 2.5 times, so very wide
 		// screens don't push elements off view.
-		float aspect = (float) Screen.width / (float) Screen.height / 1.77777778f;
+		float aspect = (float) Screen.width / Screen.height / 1.77777778f;
 
 		for (int i_layout = 0; i_layout < m_startTransforms.Count; i_layout ++)
 		{
@@ -488,7 +481,7 @@ public class PlayerSniper_2D : MonoBehaviour
 				// isAdjust is always false, so scaling by screen resolution never happens.
 				if (isAdjust)
 				{
-					scale *= fovscale / screenx;
+					scale *= fovscale / screenScale;
 				}
 				else
 				{
