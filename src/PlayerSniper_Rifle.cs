@@ -422,11 +422,11 @@ public class PlayerSniper_Rifle : MonoBehaviour {
 						// the bolt along z, and each axis is capped at 480 degrees per second
 						// before the 0.002 scale.
 						Vector3 t_rotationDelta = Vector3.zero;
-						float t_ropeMass = 480.0f; // deg/second
+						float t_maxTurnRate = 480.0f; // deg/second
 						t_rotationDelta.x -= (Input.GetAxis( "TurnY" )*4.0f+Input.GetAxis( "TurnY_JS" )*Time.deltaTime*100.0f)*5.0f;
 						t_rotationDelta.y += (Input.GetAxis( "TurnX" )*4.0f+Input.GetAxis( "TurnX_JS" )*Time.deltaTime*100.0f)*5.0f;
-						t_rotationDelta.x = Mathf.Min( Mathf.Abs(t_rotationDelta.x), t_ropeMass*Time.deltaTime )*Mathf.Sign(t_rotationDelta.x);
-						t_rotationDelta.y = Mathf.Min( Mathf.Abs(t_rotationDelta.y), t_ropeMass*Time.deltaTime )*Mathf.Sign(t_rotationDelta.y);
+						t_rotationDelta.x = Mathf.Min( Mathf.Abs(t_rotationDelta.x), t_maxTurnRate*Time.deltaTime )*Mathf.Sign(t_rotationDelta.x);
+						t_rotationDelta.y = Mathf.Min( Mathf.Abs(t_rotationDelta.y), t_maxTurnRate*Time.deltaTime )*Mathf.Sign(t_rotationDelta.y);
 						
 						Vector3 t_boltLocalPosition = m_bolt.localPosition;
 						t_boltLocalPosition.z += t_rotationDelta.y * 0.002f;
