@@ -417,10 +417,7 @@ public class walkerActors : MonoBehaviour {
 			
 			walker.velocity.y			= 0;
 			
-			Vector3 wok					= walker.position;
-			wok	= wok + walker.velocity * Time.deltaTime;
-			
-			walker.position				= wok;
+			walker.position				= walker.position + walker.velocity * Time.deltaTime;
 			m_walkers[i]				= walker;
 		}
 		
