@@ -267,11 +267,11 @@ public class GameplayHunter : MonoBehaviour
             if (childTransform.gameObject.name == "Escape")
             {
                 GameObject indicator = (GameObject)Instantiate(m_indicator3D);
-                indicator.transform.position = childTransform.transform.position - Vector3.up * 1f;
+                indicator.transform.position = childTransform.position - Vector3.up * 1f;
                 indicator.transform.localScale = indicator.transform.localScale * 1.2f;
                 indicator.transform.Find("textFront").GetComponent<TextMesh>().text = "ESCAPE";
                 indicator.transform.Find("textShadow").GetComponent<TextMesh>().text = "ESCAPE";
-                m_playerHud.AddTextIndicator(childTransform.transform.position, "ESCAPE");
+                m_playerHud.AddTextIndicator(childTransform.position, "ESCAPE");
             }
         }
 

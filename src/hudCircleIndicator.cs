@@ -29,7 +29,7 @@ public class hudCircleIndicator : MonoBehaviour
             Vector3 vertexPoint = Vector3.zero;
             for(int vertIndex = 0; vertIndex <= m_vertexCount; vertIndex++)
             {
-                fillDecimal = ((float)vertIndex / (float)m_vertexCount) * m_fillPercentage;
+                fillDecimal = ((float)vertIndex / m_vertexCount) * m_fillPercentage;
                 vertexPoint.x = Mathf.Cos(Mathf.PI * 2f * (fillDecimal + offset));
                 vertexPoint.y = Mathf.Sin(Mathf.PI * 2f * (fillDecimal + offset));
                 // Radius 0.5 makes the circle one unit across in local space.
