@@ -62,11 +62,11 @@ public class worldCameraPanner : MonoBehaviour {
 			Vector3 t_path = m_nodeFrom.GetPathPosition()-m_nodeTo.GetPathPosition();
 			
 			float t_linkDelta = 30.0f/t_path.magnitude;
-			float t_pathSpeed = m_stateTime*t_linkDelta;
+			float t_pathProgress = m_stateTime*t_linkDelta;
 			// Starts at the link's midpoint and moves toward m_nodeFrom at 15 units per second,
 			// reaching about 0.95 when the state ends.
 			transform.position =
-				Vector3.Lerp(m_nodeTo.GetPathPosition(), m_nodeFrom.GetPathPosition(), t_pathSpeed*0.5f+0.5f)
+				Vector3.Lerp(m_nodeTo.GetPathPosition(), m_nodeFrom.GetPathPosition(), t_pathProgress*0.5f+0.5f)
 				+ new Vector3(0.0f, 15.0f, 0.0f);
 			
 			// When the link is nearly parallel to world forward, a different basis is used so
@@ -81,7 +81,7 @@ public class worldCameraPanner : MonoBehaviour {
 			camera.fieldOfView = 80.0f-30.0f*Mathf.Log(m_stateTime);
 			
 			// change state
-			if( t_pathSpeed >= 0.95f ){
+			if( t_pathProgress >= 0.95f ){
 				t_nextState = PannerState.RotateOverview;
 			}
 		}
