@@ -27,9 +27,9 @@ public class worldEnvironmentUpdater : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	
-		GameObject camera_t	= GameObject.FindGameObjectWithTag("MainCamera");
-		if(camera_t)
-			m_camera		= camera_t.camera;
+		GameObject camera_object	= GameObject.FindGameObjectWithTag("MainCamera");
+		if(camera_object)
+			m_camera		= camera_object.camera;
 
 	}
 	
@@ -38,9 +38,9 @@ public class worldEnvironmentUpdater : MonoBehaviour {
 	
 		if(!m_camera)
 		{
-			GameObject camera_t	= GameObject.FindGameObjectWithTag("MainCamera");
-			if(camera_t)
-				m_camera		= camera_t.camera;
+			GameObject camera_object	= GameObject.FindGameObjectWithTag("MainCamera");
+			if(camera_object)
+				m_camera		= camera_object.camera;
 		
 			return;
 		}
@@ -63,21 +63,21 @@ public class worldEnvironmentUpdater : MonoBehaviour {
 		// sun_ratio is 1 when the light points down a tenth of the way, so dawn and dusk take a
 		// short span of sun height.
 		float sun_ratio	= Mathf.Clamp(-sun_forward.y*10, -10, 10);		
-		float diff		= Mathf.Clamp(sun_ratio, 0.0f, 1.0f);
+		float daylight		= Mathf.Clamp(sun_ratio, 0.0f, 1.0f);
 		
-		m_lightSun.color =  Color.Lerp(m_skyColor, Color.white, Mathf.Clamp(diff*5, 0.0f, 1.0f));
+		m_lightSun.color =  Color.Lerp(m_skyColor, Color.white, Mathf.Clamp(daylight*5, 0.0f, 1.0f));
 		
 		// Before noon the low sun is tinted with the dawn colour, after noon with the dusk colour.
 		if(m_timeOfDay < 1200)
 		{
-			m_lightSun.color = Color.Lerp(m_sunColorDawn, m_lightSun.color, Mathf.Clamp((diff-0.4f)*2, 0.0f, 1.0f));
+			m_lightSun.color = Color.Lerp(m_sunColorDawn, m_lightSun.color, Mathf.Clamp((daylight-0.4f)*2, 0.0f, 1.0f));
 		}
 		else
 		{
-			m_lightSun.color = Color.Lerp(m_sunColorDusk, m_lightSun.color, Mathf.Clamp((diff-0.4f)*2, 0.0f, 1.0f));
+			m_lightSun.color = Color.Lerp(m_sunColorDusk, m_lightSun.color, Mathf.Clamp((daylight-0.4f)*2, 0.0f, 1.0f));
 		}
 		
-		m_camera.backgroundColor = Color.Lerp(m_skyColorNight, m_skyColor, diff);
+		m_camera.backgroundColor = Color.Lerp(m_skyColorNight, m_skyColor, daylight);
 		
 		if(m_timeOfDay < 1200)
 		{
