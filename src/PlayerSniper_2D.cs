@@ -152,7 +152,7 @@ public class PlayerSniper_2D : MonoBehaviour
 				// Placing an element at local z of -1 hides it by moving it behind the HUD plane.
 				// The same convention is used wherever -Vector3.forward appears.
 				textIndicator.cen.transform.localPosition = - Vector3.forward;
-				m_textIndicators[i].pnt.transform.localPosition = - Vector3.forward;
+				textIndicator.pnt.transform.localPosition = - Vector3.forward;
 			}
 		}
 
